@@ -1,6 +1,4 @@
 using Autodesk.Revit.DB;
-using Autodesk.Revit.UI;
-using Autodesk.Revit.Attributes;
 namespace UserFamilyAssembly
 {
     /// <summary>
