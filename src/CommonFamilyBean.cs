@@ -16,10 +16,11 @@ namespace UserFamilyAssembly
         private static string UserFamilyConfig = CryptoHelper.LoadResourceString(22);
         private static string FSNameFormatConfig = CryptoHelper.LoadResourceString(56);
         /// <summary>
-        /// Path of the last document seen. Both lookups compare against it and update it, so a call
-        /// to one lookup changes what the other reports as a document switch.
+        /// Path of the last document each lookup saw: curDocPath for the family map, curFSNameDocPath
+        /// for the naming rules, so each lookup notices a document switch by itself.
         /// </summary>
         private static string curDocPath = string.Empty;
+        private static string curFSNameDocPath = string.Empty;
         private static UserFamilyManager userFamilyManager = null;
         private static MatchFSNameManager matchFSNameManager = null;
 
@@ -54,15 +55,16 @@ namespace UserFamilyAssembly
                 return;
             }
 
-            // Recording the path here stops the next Instance or FSName call from treating this
-            // document as new and overwriting the file just set.
-            curDocPath = curDoc.PathName;
+            // Recording the path for the replaced kind only stops its next call from treating this
+            // document as new and overwriting the file just set; the other kind still reloads.
             if (bUserFamily)
             {
+                curDocPath = curDoc.PathName;
                 userFamilyManager = new UserFamilyManager(strSettingFile, curDoc);
             }
             else
             {
+                curFSNameDocPath = curDoc.PathName;
                 matchFSNameManager = new MatchFSNameManager(strSettingFile);
             }
         }
@@ -133,8 +135,8 @@ namespace UserFamilyAssembly
                 strCfgFile = string.Empty;
                 return false;
             }
-            bool isCurDoc = !curDocPath.Equals(strDocPath);
-            curDocPath = strDocPath;
+            bool isCurDoc = !curFSNameDocPath.Equals(strDocPath);
+            curFSNameDocPath = strDocPath;
             string strBRBFile = Path.Combine(Path.Combine(Path.GetDirectoryName(strDocPath), Path.GetFileNameWithoutExtension(strDocPath) + CryptoHelper.LoadResourceString(0)), FSNameFormatConfig);
             if (!File.Exists(strBRBFile))
             {
