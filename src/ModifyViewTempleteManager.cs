@@ -20,8 +20,7 @@ namespace UserFamilyAssembly
 
         public ModifyViewTempleteManager(string strFile)
         {
-            // Returning early skips SetDefaultData, so unless another instance has already filled
-            // the defaults, every lookup returns an empty string.
+            SetDefaultData();
             if (string.IsNullOrWhiteSpace(strFile) || !File.Exists(strFile))
             {
                 return;
@@ -32,7 +31,6 @@ namespace UserFamilyAssembly
                 viewTempleteType.Clear();
             }
             ReadData(strFile);
-            SetDefaultData();
         }
 
         /// <summary>
