@@ -105,8 +105,8 @@ namespace UserFamilyAssembly
             bool isCurDoc = !curDocPath.Equals(strDocPath);
             curDocPath = strDocPath;
             // The project file sits in a folder named after the document plus the suffix from
-            // resource 0.
-            string strBRBFile = Path.Combine(Path.Combine(Path.GetDirectoryName(strDocPath), Path.GetFileNameWithoutExtension(strDocPath) + CryptoHelper.LoadResourceString(0)), UserFamilyConfig);
+            // resource 0; an unsaved document has none, so the shared folder answers.
+            string strBRBFile = string.IsNullOrWhiteSpace(strDocPath) ? string.Empty : Path.Combine(Path.Combine(Path.GetDirectoryName(strDocPath), Path.GetFileNameWithoutExtension(strDocPath) + CryptoHelper.LoadResourceString(0)), UserFamilyConfig);
             if (!File.Exists(strBRBFile))
             {
                 strCfgFile = Path.Combine(PubMathMethod.GetBIMFamily_RevPath(doc), UserFamilyConfig);

@@ -86,15 +86,14 @@ namespace UserFamilyAssembly
                         break;
                     }
 
-                    string strType = vType[1];
-                    string strTemplate = vType[2];
+                    string strType = vType[1].Trim();
+                    string strTemplate = vType[2].Trim();
                     if (string.IsNullOrWhiteSpace(strType) || string.IsNullOrWhiteSpace(strTemplate))
                     {
                         break;
                     }
 
-                    // Names are compared exactly, so spaces around fields, as in the sample line,
-                    // prevent a match.
+                    // Fields are trimmed, so spaces around them, as in the sample line, still match.
                     if (strType.Equals(EnumViewTempleteType.ETemplate.ToString()))
                     {
                         viewTempleteType.Add(EnumViewTempleteType.ETemplate, strTemplate);
@@ -111,10 +110,8 @@ namespace UserFamilyAssembly
                     {
                         viewTempleteType.Add(EnumViewTempleteType.EWallDrawing, strTemplate);
                     }
-                    else
+                    else if (strType.Equals(EnumViewTempleteType.EFloorDrawing.ToString()))
                     {
-                        // Any unrecognised type name is stored as the floor template, and a second
-                        // such line throws on the duplicate key and ends reading.
                         viewTempleteType.Add(EnumViewTempleteType.EFloorDrawing, strTemplate);
                     }
                 }

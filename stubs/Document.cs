@@ -5,7 +5,7 @@ namespace Autodesk.Revit.DB
     public class Document
     {
         /// <summary>
-        /// Full path of the document file; empty or null while the document is unsaved.
+        /// Full path of the document file; empty while the document is unsaved.
         /// </summary>
         public string PathName { get; set; }
     }

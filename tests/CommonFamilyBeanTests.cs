@@ -79,6 +79,7 @@ namespace UserFamilyAssemblyTests
                 Assert.Equal("未知", vManager.GetUserFamilyName("未知"));
 
                 Assert.Equal("共享梁", CommonFamilyBean.Instance(MakeDocument("B")).GetUserFamilyName("矩形梁"));
+                Assert.Equal("共享梁", CommonFamilyBean.Instance(new Document { PathName = "" }).GetUserFamilyName("矩形梁"));
             }
             finally
             {
