@@ -32,10 +32,10 @@ namespace UserFamilyAssembly
         public static UserFamilyManager Instance(Document curDoc)
         {
             string userFamilyFile = string.Empty;
-            bool isCurDoc = GetBIMUserFamilyConfigFile(curDoc, out userFamilyFile);
-            // isCurDoc is true when the document changed, so switching projects forces a reload
+            bool isNewDoc = GetBIMUserFamilyConfigFile(curDoc, out userFamilyFile);
+            // isNewDoc is true when the document changed, so switching projects forces a reload
             // even though a manager already exists.
-            if (userFamilyManager == null || isCurDoc)
+            if (userFamilyManager == null || isNewDoc)
             {
                 userFamilyManager = new UserFamilyManager(userFamilyFile, curDoc);
             }
@@ -76,9 +76,9 @@ namespace UserFamilyAssembly
         public static MatchFSNameManager FSName(Document curDoc)
         {
             string fsNameFile = string.Empty;
-            bool isCurDoc = GetBIMConfigFileAll(curDoc, out fsNameFile);
+            bool isNewDoc = GetBIMConfigFileAll(curDoc, out fsNameFile);
 
-            if (matchFSNameManager == null || isCurDoc)
+            if (matchFSNameManager == null || isNewDoc)
             {
                 matchFSNameManager = new MatchFSNameManager(fsNameFile);
             }
@@ -102,7 +102,7 @@ namespace UserFamilyAssembly
             string strDocPath = doc.PathName;
             // curDocPath is updated before the file check, so the change flag is true only on the
             // first call for a new document.
-            bool isCurDoc = !curDocPath.Equals(strDocPath);
+            bool isNewDoc = !curDocPath.Equals(strDocPath);
             curDocPath = strDocPath;
             // The project file sits in a folder named after the document plus the suffix from
             // resource 0; an unsaved document has none, so the shared folder answers.
@@ -110,10 +110,10 @@ namespace UserFamilyAssembly
             if (!File.Exists(strBRBFile))
             {
                 strCfgFile = Path.Combine(PubMathMethod.GetBIMFamily_RevPath(doc), UserFamilyConfig);
-                return isCurDoc;
+                return isNewDoc;
             }
             strCfgFile = strBRBFile;
-            return isCurDoc;
+            return isNewDoc;
         }
 
         /// <summary>
@@ -135,16 +135,16 @@ namespace UserFamilyAssembly
                 strCfgFile = string.Empty;
                 return false;
             }
-            bool isCurDoc = !curFSNameDocPath.Equals(strDocPath);
+            bool isNewDoc = !curFSNameDocPath.Equals(strDocPath);
             curFSNameDocPath = strDocPath;
             string strBRBFile = Path.Combine(Path.Combine(Path.GetDirectoryName(strDocPath), Path.GetFileNameWithoutExtension(strDocPath) + CryptoHelper.LoadResourceString(0)), FSNameFormatConfig);
             if (!File.Exists(strBRBFile))
             {
                 strCfgFile = Path.Combine(PubMathMethod.GetBIMIPath(), FSNameFormatConfig);
-                return isCurDoc;
+                return isNewDoc;
             }
             strCfgFile = strBRBFile;
-            return isCurDoc;
+            return isNewDoc;
         }
 
         /// <summary>
