@@ -68,10 +68,10 @@ namespace UserFamilyAssembly
                     throw new Exception();
                 }
 
-                int nFamilyType = Convert.ToInt32(vType[1]);
+                int nViewCount = Convert.ToInt32(vType[1]);
 
                 //读取视图参数数据
-                for (int i = 0; i < nFamilyType; i++)
+                for (int i = 0; i < nViewCount; i++)
                 {
                     strLine = BRBReader.ReadLine();
                     if (string.IsNullOrEmpty(strLine))

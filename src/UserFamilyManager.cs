@@ -221,10 +221,10 @@ namespace UserFamilyAssembly
                             userFamilyData.UserPath = vFamilys[2];
                         }
 
-                        int nParensType = Convert.ToInt32(vFamilys[1]);
+                        int nParamCount = Convert.ToInt32(vFamilys[1]);
 
                         //读取控制参数
-                        for (int k = 0; k < nParensType; k++)
+                        for (int k = 0; k < nParamCount; k++)
                         {
                             strLine = BRBReader.ReadLine();
                             if (string.IsNullOrEmpty(strLine))
