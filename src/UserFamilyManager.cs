@@ -14,8 +14,8 @@ namespace UserFamilyAssembly
     {
         private Autodesk.Revit.DB.Document curDoc;
         private string configFile;
-        private static readonly string defaultFilePath = @"Familys";
-        private static readonly string defaultFileFolder = @"BIM_Family";
+        private static readonly string userFamilyFolder = @"Familys";
+        private static readonly string systemFamilyFolder = @"BIM_Family";
         private Dictionary<string, UserFamilyData> userFamilyDic;
 
         public UserFamilyManager(string strFile, Autodesk.Revit.DB.Document curDoc)
@@ -41,8 +41,8 @@ namespace UserFamilyAssembly
         }
 
         /// <summary>
-        /// A path whose directory is exactly the default folder is relative to the document's
-        /// family root. Other paths are returned as written.
+        /// A path whose directory is exactly the standard family folder is relative to the
+        /// document's family root. Other paths are returned as written.
         /// </summary>
         public string GetSystemFamilyPath(string strFamilyName)
         {
@@ -51,7 +51,7 @@ namespace UserFamilyAssembly
                 return string.Empty;
             }
             string strRel = Path.GetDirectoryName(userFamilyDic[strFamilyName].SystemPath);
-            if (strRel.Equals(defaultFileFolder))
+            if (strRel.Equals(systemFamilyFolder))
             {
                 return Path.Combine(CommonBase.PubMathMethod.GetBIMFamily_RevPath(curDoc), userFamilyDic[strFamilyName].SystemPath);
             }
@@ -59,7 +59,7 @@ namespace UserFamilyAssembly
         }
 
         /// <summary>
-        /// Unlike the system path, both default folder names count as relative here.
+        /// Unlike the system path, both family folder names count as relative here.
         /// </summary>
         public string GetUserFamilyPath(string strFamilyName)
         {
@@ -68,7 +68,7 @@ namespace UserFamilyAssembly
                 return string.Empty;
             }
             string strRel = Path.GetDirectoryName(userFamilyDic[strFamilyName].UserPath);
-            if (strRel.Equals(defaultFileFolder) || strRel.Equals(defaultFilePath))
+            if (strRel.Equals(systemFamilyFolder) || strRel.Equals(userFamilyFolder))
             {
                 return Path.Combine(CommonBase.PubMathMethod.GetBIMFamily_RevPath(curDoc), userFamilyDic[strFamilyName].UserPath);
             }
