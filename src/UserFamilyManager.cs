@@ -104,8 +104,7 @@ namespace UserFamilyAssembly
                 return strParamName;
             }
 
-            var strResult = userFamilyDic[strFamily].GetParam(strParamName);
-            return strResult;
+            return userFamilyDic[strFamily].GetParam(strParamName);
         }
 
         public string GetUserParamBySystem(string strFamilyName, string strParamName)
