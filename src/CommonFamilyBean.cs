@@ -152,15 +152,15 @@ namespace UserFamilyAssembly
         /// there, and copy failures are ignored, so the returned path may still not exist.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static string AddDocHasFile(string strDocPat, Document curDoc)
+        private static string AddDocHasFile(string strDocFile, Document curDoc)
         {
-            if (string.IsNullOrEmpty(strDocPat))
+            if (string.IsNullOrEmpty(strDocFile))
             {
                 return "";
             }
-            if (File.Exists(strDocPat))
+            if (File.Exists(strDocFile))
             {
-                return strDocPat;
+                return strDocFile;
             }
 
             if (curDoc == null || string.IsNullOrWhiteSpace(curDoc.PathName))
@@ -171,11 +171,11 @@ namespace UserFamilyAssembly
             var strPath = Path.Combine(PubMathMethod.GetBIMIPath(), FSNameFormatConfig);
             try
             {
-                File.Copy(strPath, strDocPat);
+                File.Copy(strPath, strDocFile);
             }
             catch { }
 
-            return strDocPat;
+            return strDocFile;
         }
     }
 }
